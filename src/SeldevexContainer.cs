@@ -14,18 +14,15 @@ using RaltaVan.Screen;
 using RaltaVan.Sound;
 using RaltaVan.Interface;
 using RaltaVan.Starling;
-using RaltaVan.Utils;
 using Rewired;
 using RewiredExtension;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using RaltaVan.Screen.Splash;
-using RaltaVan.Movies;
 using RaltaVan.MoviePlayer;
 using RaltaVan.Screen.StartScreen;
 using RaltaVan.FeedbackSystem;
 using RaltaVan.SeldevexObject;
-using RaltaVan.ScreenFades;
 using Random = System.Random;
 using Event = RaltaVan.Events.Event;
 
