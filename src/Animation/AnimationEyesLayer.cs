@@ -43,8 +43,8 @@ namespace RaltaVan.Animation
 
             mManager.AnimationClip.transform.localPosition = mScaledPositions;
 
-            // Starts as a single play; only StartEyesAnimationLooping(true) turns looping on, and
-            // nothing here turns it off again.
+            // Starts as a single play; StartEyesAnimationLooping(true) turns looping on and
+            // StartEyesAnimationLooping(false) turns it off again.
             mManager.AnimationClip.Loop = false;
 
             mManager.SetupSprite();
@@ -69,6 +69,7 @@ namespace RaltaVan.Animation
             AnimationClip.Visible = true;
             if (!gLoop)
             {
+                AnimationClip.Loop = false;
                 AnimationClip.Play();
                 AnimationClip.AddEventListener<Event>(Event.COMPLETE, StopEyesAnimation);
             }
