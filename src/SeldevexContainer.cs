@@ -549,16 +549,17 @@ namespace RaltaVan
 			// repeated event does not load twice.
 			actGameContainer.AddEventListener<Event>("engineReady", OnGCLoaded);
 			actGameContainer.CompleteHandler();
+			actGameContainer.AddEventListener<Event>("plsSaveState", RcvRequestSaveEvent);
 		}
 
 		public void CheatGameWithGivenID(string cheatCode)
 		{
-			cheating = true;
 			// The cheat code must have the form "<location>#<entry point>". Without a '#',
 			// split[1] throws, and no container is created.
 			var split = cheatCode.Split('#');
 			cheatLS = split[0];
 			cheatEntryPoint = split[1];
+			cheating = true;
 			inGame = true;
 			// IsLoading stays true until OnGCLoaded runs on "engineReady".
 			IsLoading = true;
@@ -566,6 +567,7 @@ namespace RaltaVan
 			actGameContainer = GameContainer.CreateAndAddGameContainer(new GameObject("GameContainer"), _loadingScreenPrefab, true);
 			actGameContainer.AddEventListener<Event>("engineReady", OnGCLoaded);
 			actGameContainer.CompleteHandler();
+			actGameContainer.AddEventListener<Event>("plsSaveState", RcvRequestSaveEvent);
 		}
 
 		private void OnGCLoadedFlute(Event gEvent)
@@ -768,6 +770,12 @@ namespace RaltaVan
 			// Marks the finale as reached only when the credits run to the end, not when they are
 			// skipped.
 			GameStates.GetSharedGameDataInstance().SetCustomDataSetEntry("wFinale", "true");
+			// The reset below clears GameStates, so a game with a save keeps the flag in it first;
+			// credits opened from the menu have no game to save.
+			if (GameStates.GetSharedGameDataInstance().SaveDate != default(DateTime))
+			{
+				PerformSave();
+			}
 			CleanUpCredits();
 			ResetMainMenuAndStates();
 		}
@@ -1013,7 +1021,8 @@ namespace RaltaVan
 		{
 			// Only the registered singleton shuts achievements down, so a duplicate destroyed in
 			// Awake leaves the shared manager running.
-			if (this == theSeldevex && achievementManager != null) {
+			// DestroySeldevexContainer clears theSeldevex before the destroy runs this.
+			if ((this == theSeldevex || theSeldevex == null) && achievementManager != null) {
 				achievementManager.Shutdown ();
 			}
 		}

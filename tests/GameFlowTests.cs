@@ -47,7 +47,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void LoadGameWithGivenFile_OpensTheSavedLocationAtRobertsPosition()
+    public void LoadGameWithGivenFile_OpensTheSavedLocationAtRobertsPosition_AndSavesOnEntering()
     {
         GameContainer game = World.InGame();
         game.LoadLSWithIDAndEntryPointID("LS020", "EN_020.10");
@@ -64,6 +64,9 @@ public class GameFlowTests
         Assert.Null(location.entryPointID);
         Assert.Equal(120, location.robert.x);
         Assert.Equal(45, location.robert.y);
+
+        GameContainer.GetGC().LoadLSWithIDAndEntryPointID("LS030", "EN_030.10");
+        Assert.Equal("LS030", World.ReadSave("0").CurrentLSID);
     }
 
     [Fact]
@@ -86,7 +89,7 @@ public class GameFlowTests
     }
 
     [Fact]
-    public void CheatGameWithGivenID_JumpsWithTheSongFlags_AndTheNextLoadFollowsTheSave()
+    public void CheatGameWithGivenID_JumpsWithTheSongFlags_SavesOnEntering_AndTheNextLoadFollowsTheSave()
     {
         SeldevexContainer container = World.AtMenu();
         container.StartGame();
@@ -107,6 +110,8 @@ public class GameFlowTests
         flags = GameStates.GetSharedGameDataInstance().CustomDataSet;
         Assert.Equal("YES", flags["upsong"]);
         Assert.False(flags.ContainsKey("downsong"));
+        GameContainer.GetGC().LoadLSWithIDAndEntryPointID("LS180", "EN_180.10");
+        Assert.Equal("LS180", World.ReadSave("1").CurrentLSID);
         container.BackToMainMenu();
         World.Frames(1);
 
@@ -148,12 +153,24 @@ public class GameFlowTests
         game.DispatchEvent(new Event("plsSaveState", false, null));
         World.Frames(1);
 
-        Assert.Empty(World.SaveFiles());
         Assert.True(game == null);
         Assert.True(container.actStartScreen == null);
         GameObject.FindGameObjectWithTag("Credits").GetComponent<CreditScreen>().seconds = 0.5f;
         World.Frames(40);
         Assert.True(container.actStartScreen != null);
+        Assert.Empty(World.SaveFiles());
+    }
+
+    [Fact]
+    public void Credits_RolledToTheEndOfASavedGame_KeepTheFinaleInItsSave()
+    {
+        World.InGame().LoadLSWithIDAndEntryPointID("LS020", "EN_020.10");
+        SeldevexContainer container = SeldevexContainer.GetTheSeldevex();
+        container.StartCredits();
+        World.Frames(1);
+        GameObject.FindGameObjectWithTag("Credits").GetComponent<CreditScreen>().seconds = 0.5f;
+        World.Frames(40);
+        Assert.Equal("true", World.ReadSave("0").CustomDataSet["wFinale"]);
     }
 
     [Fact]
