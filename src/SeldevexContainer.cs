@@ -183,7 +183,7 @@ namespace RaltaVan
 			if (LSAtlasManager.GetSharedAtlasManager() != null)
 			{
 				Debug.LogError("LSAtlasManager was NOT null, clear!");
-				LSAtlasManager.GetSharedAtlasManager().CleartAtlasMgr();
+				LSAtlasManager.GetSharedAtlasManager().ClearAtlasMgr();
 			}
 			if (GameContainer.GetGC() != null)
 			{
@@ -336,7 +336,7 @@ namespace RaltaVan
 			InterfaceContainer interfaceContainer = gameContainer.ActInterface;
 			if (interfaceContainer != null &&
 				interfaceContainer.actIngameMenuContainer == null &&
-				!interfaceContainer.dialogeModeOn)
+				!interfaceContainer.dialogModeOn)
 			{
 				interfaceContainer.TriggerShowSettings();
 			}
@@ -515,17 +515,17 @@ namespace RaltaVan
 			ResetMainMenuAndStates();
 		}
 
-		public void RcvChangeToDEEvent(MenuEvent gGvent)
+		public void RcvChangeToDEEvent(MenuEvent gEvent)
 		{
 
 		}
 
-		public void RcvChangeToENEvent(MenuEvent gGvent)
+		public void RcvChangeToENEvent(MenuEvent gEvent)
 		{
 
 		}
 
-		private void RcvChangeToPLEvent(MenuEvent gGvent)
+		private void RcvChangeToPLEvent(MenuEvent gEvent)
 		{
 			Debug.LogError("RcvChangeToPLEvent Not Implemented Yet!");
 		}
@@ -610,18 +610,18 @@ namespace RaltaVan
 			else
 			{
 				Vector2 currentRobertPos = new Vector2(GameStates.GetSharedGameDataInstance().CurrentRobertPos.x, GameStates.GetSharedGameDataInstance().CurrentRobertPos.y);
-				string lssID = GameStates.GetSharedGameDataInstance().CurrentLSID;
+				string lsID = GameStates.GetSharedGameDataInstance().CurrentLSID;
 				// A zero position means the save holds no player position, so the scene starts at
 				// its default entry point. "LS170" becomes "EN_170.10"; the ID must have at least
 				// two characters.
 				if (currentRobertPos == Vector2.zero)
 				{					
-					string tempLS = lssID.Remove(0, 2);
-					actGameContainer.LoadLSWithIDAndEntryPointID(lssID, "EN_" + tempLS + ".10");
+					string tempLS = lsID.Remove(0, 2);
+					actGameContainer.LoadLSWithIDAndEntryPointID(lsID, "EN_" + tempLS + ".10");
 				}
 				else
 				{									
-					actGameContainer.LoadLSWithIDAndLastPoint(lssID, currentRobertPos);
+					actGameContainer.LoadLSWithIDAndLastPoint(lsID, currentRobertPos);
 				}
 			}
 
@@ -640,17 +640,17 @@ namespace RaltaVan
 			if (lScreen.robert != null && lScreen.robert.GetType() != typeof(EmptyPlayerSprite))
 			{
 				var pos = new Vector2(lScreen.robert.x, lScreen.robert.y);
-				GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPosX(pos, "CH_00");
+				GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPos(pos, "CH_00");
 			}
 			if (lScreen.laura != null && lScreen.laura.GetType() != typeof(EmptyPlayerSprite) && lScreen.laura.GetType() != typeof(EmptyLauraSprite))
 			{
 				var pos = new Vector2(lScreen.laura.x, lScreen.laura.y);
-				GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPosX(pos, "CH_10");
+				GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPos(pos, "CH_10");
 			}
 			if (lScreen.hack != null && lScreen.hack.GetType() != typeof(EmptyPlayerSprite))
 			{
 				var pos = new Vector2(lScreen.hack.x, lScreen.hack.y);
-				GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPosX(pos, "CH_20");
+				GameStates.GetSharedGameDataInstance().UpdateCurrentPlayerPos(pos, "CH_20");
 			}
 
 			// Records which character was active, so loading can restore it.

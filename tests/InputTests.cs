@@ -125,7 +125,7 @@ public class InputTests
             on => container.SeqModeON = on,
             on => manager.flutenoseActive = on,
             on => manager.lowerInterfaceShows = on,
-            on => game.ActInterface.dialogeModeOn = on })
+            on => game.ActInterface.dialogModeOn = on })
         {
             guard(true);
             StandIn.Press(KeyCode.Escape);

@@ -121,7 +121,7 @@ namespace RaltaVan.Achievements
                 Social.ShowAchievementsUI();
                 // The native list lets the player sign out from inside it, so sign-in state is
                 // read again half a second later and the stored flag is updated to match.
-                StartCoroutine(CheckIfStillSignedInWithdelay(.5f));
+                StartCoroutine(CheckIfStillSignedInWithDelay(.5f));
             }
             else
             {
@@ -131,7 +131,7 @@ namespace RaltaVan.Achievements
             }
         }
 
-        public IEnumerator CheckIfStillSignedInWithdelay(float delay)
+        public IEnumerator CheckIfStillSignedInWithDelay(float delay)
         {
             Debug.Log("Check for login in " + delay + " seconds");
             yield return new WaitForSeconds(delay);

@@ -16,7 +16,7 @@ namespace RaltaVan.Animation
         #endregion
 
         #region Constructor
-        private AnimationEyesLayer(MovieClip gMC, int gX, int Gy)
+        private AnimationEyesLayer(MovieClip gMC, int gX, int gY)
         {
         }
 

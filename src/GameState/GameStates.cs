@@ -42,7 +42,7 @@ namespace RaltaVan.GameState
             CustomDataSet[gKey] = gValue;
         }
 
-        public void UpdateCurrentPlayerPosX(Vector2 gPos, string gCharacterID)
+        public void UpdateCurrentPlayerPos(Vector2 gPos, string gCharacterID)
         {
             PlayerPositions[gCharacterID] = gPos;
         }

@@ -8,7 +8,7 @@ namespace RaltaVan.Interface
     /// </summary>
     public class InterfaceContainer
     {
-        public bool dialogeModeOn;
+        public bool dialogModeOn;
         public bool inventoryIsUp;
         public bool controllerMode;
         public IngameMenuContainer actIngameMenuContainer;

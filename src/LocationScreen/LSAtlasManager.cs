@@ -16,7 +16,7 @@ namespace RaltaVan.LocationScreen
             return sharedAtlasManager ?? (sharedAtlasManager = new LSAtlasManager());
         }
 
-        public void CleartAtlasMgr()
+        public void ClearAtlasMgr()
         {
             loadedAtlases.Clear();
         }
