@@ -346,7 +346,7 @@ namespace RaltaVan
 		{
 			// Input mode is not switched during sequences or tutorial screens, so those screens
 			// keep a consistent input state.
-			if (SeqModeON == true || actTutorialHandler.isScreenActive == true)
+			if (SeqModeON || actTutorialHandler.isScreenActive)
 			{
 				return;
 			}
@@ -428,7 +428,7 @@ namespace RaltaVan
 
 		private void ActivateMouse()
 		{
-			if (SeqModeON == true || actTutorialHandler.isScreenActive == true)
+			if (SeqModeON || actTutorialHandler.isScreenActive)
 			{
 				return;
 			}
@@ -609,15 +609,14 @@ namespace RaltaVan
 			}
 			else
 			{
-				Vector2 currentRobertPos = new Vector2(GameStates.GetSharedGameDataInstance().CurrentRobertPos.x, GameStates.GetSharedGameDataInstance().CurrentRobertPos.y);
+				Vector2 currentRobertPos = GameStates.GetSharedGameDataInstance().CurrentRobertPos;
 				string lsID = GameStates.GetSharedGameDataInstance().CurrentLSID;
 				// A zero position means the save holds no player position, so the scene starts at
 				// its default entry point. "LS170" becomes "EN_170.10"; the ID must have at least
 				// two characters.
 				if (currentRobertPos == Vector2.zero)
 				{					
-					string tempLS = lsID.Remove(0, 2);
-					actGameContainer.LoadLSWithIDAndEntryPointID(lsID, "EN_" + tempLS + ".10");
+					actGameContainer.LoadLSWithIDAndEntryPointID(lsID, "EN_" + lsID.Remove(0, 2) + ".10");
 				}
 				else
 				{									
@@ -979,7 +978,7 @@ namespace RaltaVan
 			string[] names = QualitySettings.names;
 			// Selects the last, highest-index quality level; with six levels that is index 5.
 			QualitySettings.SetQualityLevel(names.Length - 1);
-			Debug.Log ("Qualitysettings set to " + names[names.Length - 1].ToString());
+			Debug.Log ("Qualitysettings set to " + names[names.Length - 1]);
 		}
 
 		public override void Dispose ()

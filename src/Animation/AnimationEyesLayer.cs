@@ -100,9 +100,7 @@ namespace RaltaVan.Animation
             AnimationClip.Visible = false;
             AnimationClip.CurrentFrame = 0;
 
-            AnimationControlEvent mAnimationControlEvent = new AnimationControlEvent(AnimationControlEvent.ANIMATION_CONTROL_STOP);
-            DispatchEvent(mAnimationControlEvent);
-            mAnimationControlEvent = null;
+            DispatchEvent(new AnimationControlEvent(AnimationControlEvent.ANIMATION_CONTROL_STOP));
         }
 
         public override void Dispose()
