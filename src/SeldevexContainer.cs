@@ -38,9 +38,6 @@ namespace RaltaVan
 		public const int DEVICE_IPHONE = 1;
 		public const int DEVICE_4INCH = 4;
 
-		/// <summary>
-		/// 3 / 1.6 evaluates to 1.875 in float arithmetic, because the divisor is a float literal.
-		/// </summary>
 		public float DeviceMultiplier = 3 / 1.6f;
 		public float MobileUIScaling = 2;
 		public string Platform;
@@ -949,8 +946,8 @@ namespace RaltaVan
 				readSettingsResolution = true;
 			}
 
-			// && binds tighter than ||. The stored fullscreen flag applies when the settings were
-			// read; otherwise the current screen mode applies.
+			// The stored fullscreen flag applies when the settings were read; otherwise the current
+			// screen mode applies.
 			if (readSettingsResolution && GlobalSettings.GetSharedSettings().IsFullscreen ||
 				!readSettingsResolution && UnityEngine.Screen.fullScreen)
 			{
@@ -976,7 +973,7 @@ namespace RaltaVan
 		private void SetQualitySettings()
 		{
 			string[] names = QualitySettings.names;
-			// Selects the last, highest-index quality level; with six levels that is index 5.
+			// Selects the last, highest quality level.
 			QualitySettings.SetQualityLevel(names.Length - 1);
 			Debug.Log ("Qualitysettings set to " + names[names.Length - 1]);
 		}
